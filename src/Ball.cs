@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class Ball : MonoBehaviour
+{
+    public static Ball ball;
+
+    private void Awake()
+    {
+        ball = this;
+    }
+}

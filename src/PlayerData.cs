@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class PlayerData
+{
+    public static float startTime;
+
+    public static void StartTime()
+    {
+        startTime = Time.time;
+    }
+}

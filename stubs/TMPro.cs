@@ -1,0 +1,18 @@
+// Stand-in for TextMeshPro (TMPro): text components that hold their text.
+using UnityEngine;
+
+namespace TMPro
+{
+    public class TMP_Text : Behaviour
+    {
+        public string text = "";
+    }
+
+    public class TextMeshProUGUI : TMP_Text
+    {
+    }
+
+    public class TextMeshPro : TMP_Text
+    {
+    }
+}
