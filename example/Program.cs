@@ -58,8 +58,13 @@ public static class Program
                 }
                 return;
             case "kill":
-                string[] names = rest.Split(' ');
-                GameObject.Find(names[0]).GetComponent<BaseController>().Die(names.Length > 1 ? GameObject.Find(names[1]).transform : null);
+                GameObject[] characters = rest.Split(' ').Select(GameObject.Find).ToArray();
+                if (characters.Contains(null))
+                {
+                    Console.WriteLine("no character named in: " + line);
+                    return;
+                }
+                characters[0].GetComponent<BaseController>().Die(characters.Length > 1 ? characters[1].transform : null);
                 break;
             case "show":
                 foreach (GameObject root in Engine.sceneObjects.Where(o => o.transform.parent == null))

@@ -158,14 +158,15 @@ public class GameManager : MonoBehaviour
         UIManager.uiManager.removeAdsButton.SetActive(false);
         removeAds = true;
 
+        if (tournament)
+        {
+            UIManager.uiManager.OpenTournamentPanel();
+            tournament = false;
+        }
+
         if (bannerActive && !removeAds)
         {
             RLAdvertisementManager.Instance.loadBanner(RollicGames.Advertisements.RLBannerPosition.TOP);
-            if (tournament)
-            {
-                UIManager.uiManager.OpenTournamentPanel();
-                tournament = false;
-            }
 
             AnalyticsManager.MainMenu();
         }

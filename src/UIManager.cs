@@ -41,6 +41,7 @@ public class UIManager : MonoBehaviour
 
     public Text killCountText;
     public TextMeshProUGUI hitText;
+    private Coroutine resetHitTextCoroutine;
 
     public TextMeshProUGUI breakStunText;
 
@@ -161,7 +162,7 @@ public class UIManager : MonoBehaviour
     {
         // Waits for a twentieth of the death shake time. A shake time of 2 gives a 0.1 s wait
         // before the menus switch.
-        yield return new WaitForSeconds(GameManager.gameManager.dieShakeTime / 20);
+        yield return new WaitForSeconds(GameManager.gameManager.dieShakeTime / 20f);
         inGameMenu.SetActive(false);
         endGameMenu.SetActive(true);
     }
@@ -213,12 +214,14 @@ public class UIManager : MonoBehaviour
             }
             else
             {
-                hitText.text = killStrings[Random.Range(0, hitStrings.Count - 2)];
+                hitText.text = killStrings[Random.Range(0, killStrings.Count - 2)];
             }
         }
-        // Each call starts its own 1.5 s clear timer. An earlier timer can therefore clear a newer
-        // text early.
-        StartCoroutine(ResetHitText());
+        if (resetHitTextCoroutine != null)
+        {
+            StopCoroutine(resetHitTextCoroutine);
+        }
+        resetHitTextCoroutine = StartCoroutine(ResetHitText());
     }
 
     IEnumerator ResetHitText()
@@ -339,6 +342,9 @@ public class UIManager : MonoBehaviour
         // Spacing scales with screen height against a 1080 reference. A height of 2160 gives 180
         // px.
         var space = (Screen.height / 1080f) * 90f;
+        // A second tap mid-move finishes the moves first, so it offsets from the buttons' places.
+        vibrationButton.transform.DOComplete();
+        soundButton.transform.DOComplete();
         if (settingsOn)
         {
             // Closing moves the buttons back up by one and two spacings and fades them out.
@@ -367,8 +373,6 @@ public class UIManager : MonoBehaviour
             soundButton.transform.GetChild(0).GetComponent<Image>().DOColor(new Color(1, 1, 1, 1), .3f);
             soundButton.GetComponent<Button>().enabled = true;
         }
-        // The flag flips after the tweens start. A second tap during the animation reads a
-        // position mid-tween and offsets from there.
         settingsOn = !settingsOn;
         AnalyticsManager.ButtonEvent("Setting");
     }
