@@ -12,7 +12,7 @@ namespace UnityEngine
 {
     public class Object
     {
-        public string name;
+        public virtual string name { get; set; }
 
         internal virtual bool alive => true;
 
@@ -140,6 +140,12 @@ namespace UnityEngine
     public class Component : Object
     {
         public GameObject gameObject;
+
+        public override string name
+        {
+            get => gameObject.name;
+            set => gameObject.name = value;
+        }
 
         internal override bool alive => gameObject && gameObject.components.Contains(this);
         public Transform transform => gameObject.transform;
