@@ -66,7 +66,7 @@ public static class Scenes
         prefab.characterAI.GetComponent<BaseController>()._speed = prefab.characterPlayer.GetComponent<BaseController>()._speed = 2;
         prefab.NameFlag = Make("NameFlag", prefabs, typeof(NameFollow));
         prefab.NameFlag.GetComponent<NameFollow>().offset = new Vector3(0, 2, 0);
-        Make("Flag", prefab.NameFlag, typeof(SpriteRenderer));
+        Hidden(Make("Flag", prefab.NameFlag, typeof(SpriteRenderer)));
         Make("Name", prefab.NameFlag, typeof(TextMeshPro));
         prefab.firstState = new State();
         prefab.remainState = new State();

@@ -45,14 +45,14 @@ public class MenuTests
         List<GameObject> rows = Enumerable.Range(0, 5).Select(i => Find("Row" + i)).ToList();
         List<Text> names = rows.Select(r => r.transform.GetChild(0).GetComponent<Text>()).ToList();
         List<Text> scores = rows.Select(r => r.transform.GetChild(1).GetComponent<Text>()).ToList();
-        UIManager.uiManager.ScoreBoard(names, new List<string> { "Ada", "Bo", "Max", "Cy", "Dee" }, scores, new List<int> { 4, 3, 2, 1, 0 });
+        UIManager.uiManager.ScoreBoard(names, new List<string> { "Ada", "Max", "Bo", "Cy", "Dee" }, scores, new List<int> { 4, 3, 2, 1, 0 });
 
-        Assert.Equal(new[] { "Ada", "Bo", "Max", "Cy", "Dee" }, names.Select(n => n.text));
+        Assert.Equal(new[] { "Ada", "Max", "Bo", "Cy", "Dee" }, names.Select(n => n.text));
         Assert.Equal(new[] { "13", "11", "9", "7", "5" }, scores.Select(s => s.text));
-        Assert.Equal(new[] { false, false, true, false, false }, rows.Select(r => r.transform.GetChild(3).gameObject.activeSelf));
-        Assert.Equal((Color)new Color32(102, 102, 153, 193), rows[2].GetComponent<Image>().color);
-        Assert.Equal(("3rd", "Place2"), (Text("Place"), UIManager.uiManager.placeImage.sprite.name));
-        Assert.Equal(10, LevelManager.levelManager.level);
+        Assert.Equal(new[] { false, true, false, false, false }, rows.Select(r => r.transform.GetChild(3).gameObject.activeSelf));
+        Assert.Equal((Color)new Color32(102, 102, 153, 193), rows[1].GetComponent<Image>().color);
+        Assert.Equal(("4th", "Place3"), (Text("Place"), UIManager.uiManager.placeImage.sprite.name));
+        Assert.Equal(12, LevelManager.levelManager.level);
     }
 
     [Fact]
@@ -68,7 +68,9 @@ public class MenuTests
         Assert.Equal((1640, 1480), (vibration.position.y, sound.position.y));
         Assert.True(vibration.GetComponent<Button>().enabled);
         Assert.Equal(1, vibration.GetComponent<Image>().color.a);
-        Do("click UIManager.SettingsButton", "wait 0.1", "click UIManager.SettingsButton", "wait 0.1", "click UIManager.SettingsButton", "wait 0.5");
+        Do("click UIManager.SettingsButton", "wait 0.1", "click UIManager.SettingsButton", "wait 0.5");
+        Assert.Equal((1640, 1480), (vibration.position.y, sound.position.y));
+        Do("click UIManager.SettingsButton", "wait 0.5");
         Assert.Equal((1800, 1800), (vibration.position.y, sound.position.y));
         Assert.False(sound.GetComponent<Button>().enabled);
 
@@ -104,6 +106,7 @@ public class MenuTests
         Assert.Equal("(0, -1200)", ui.storeMenu.GetComponent<RectTransform>().anchoredPosition.ToString());
         Assert.Equal(cameraPositions[0], Camera.main.transform.position);
         Assert.Equal(1, ui.gameLogo.color.a);
+        Assert.Equal("Mesh0", Find("PreviewCharacter").transform.GetChild(1).GetComponent<SkinnedMeshRenderer>().sharedMesh.name);
         Assert.All(badges, b => Assert.False(b.activeSelf));
         Assert.False(ui.dancesMenu.activeSelf || ui.dancePanel.activeSelf);
 

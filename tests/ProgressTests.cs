@@ -131,16 +131,18 @@ public class ProgressTests
             t.position = new Vector3(100, 0, 0);
             t.GetComponent<BaseController>().cantMove = true;
         }
-        (all[1].position, all[2].position) = (new Vector3(20, 0, 0), new Vector3(30, 0, 0));
-        all[1].GetComponent<BaseController>().cantMove = all[2].GetComponent<BaseController>().cantMove = false;
-        Assert.True(GameManager.gameManager.IsGoBall(all[1]) && GameManager.gameManager.IsGoBall(all[2]));
+        for (int i = 1; i < 4; i++)
+        {
+            all[i].position = new Vector3(10 * i, 0, 0);
+            all[i].GetComponent<BaseController>().cantMove = false;
+        }
+        Assert.Equal(2, all.Count(GameManager.gameManager.IsGoBall));
         Assert.False(GameManager.gameManager.IsGoBall(all[0]));
-        (all[0].position, all[1].position) = (new Vector3(1, 0, 0), new Vector3(100, 0, 0));
+        (all[0].position, all[2].position, all[3].position) = (new Vector3(1, 0, 0), new Vector3(100, 0, 0), new Vector3(100, 0, 0));
         all[0].GetComponent<BaseController>().cantMove = false;
         Assert.False(GameManager.gameManager.IsGoBall(all[0]));
         Do("wait 0.1");
         Assert.True(GameManager.gameManager.IsGoBall(all[0]));
-        Assert.False(GameManager.gameManager.IsGoBall(all[1]));
 
         GameManager.characterList.RemoveRange(0, 3);
         Do("wait 0.1");
