@@ -51,6 +51,7 @@ public class MatchTests
         Assert.Equal(5, GameManager.characterList.Count);
         Assert.Equal("Max", GameManager.gameManager.player.name);
         Assert.All(GameManager.characterList, t => Assert.True(t.GetComponent<BaseController>().running && t.GetComponent<Animator>().GetBool("running")));
+        Assert.All(GameManager.characterList, t => Assert.Equal(1, t.GetChild(1).GetComponent<SkinnedMeshRenderer>().material.GetFloat("_LockedThreshold")));
         Assert.All(GameManager.characterList.Where(t => t.name != "Max"), t => Assert.Equal(10, t.position.magnitude, 3));
         Assert.Equal(5, GameManager.characterList.Select(t => t.position.ToString()).Distinct().Count());
         Assert.Equal(4, Engine.sceneObjects.Count(o => o.name == "Flag"));
