@@ -7,8 +7,7 @@ namespace RollicGames.Advertisements
 {
     public enum RLBannerPosition
     {
-        TOP,
-        BOTTOM
+        TOP
     }
 
     public class RLAdvertisementManager

@@ -53,11 +53,9 @@ namespace DG.Tweening
             return Play(target, duration, t => target.color = Color.Lerp(start, endValue, t));
         }
 
-        public static int DOComplete(this Component target)
+        public static void DOComplete(this Component target)
         {
-            List<Tween> running = tweens.Where(t => t.target == target).ToList();
-            running.ForEach(Complete);
-            return running.Count;
+            tweens.Where(t => t.target == target).ToList().ForEach(Complete);
         }
 
         static Tween Play(Component target, float duration, Action<float> apply)

@@ -341,7 +341,6 @@ namespace UnityEngine
             }
             Run(behaviours, "LateUpdate");
             DG.Tweening.ShortcutExtensions.Update(deltaTime);
-            Input.keysDown = new HashSet<KeyCode>();
             if (sceneToLoad >= 0)
             {
                 Load();
@@ -375,7 +374,7 @@ namespace UnityEngine
 
         internal static void Wake(GameObject gameObject)
         {
-            if (building || !gameObject.activeInHierarchy || !objects.Contains(gameObject))
+            if (building || !gameObject.activeInHierarchy || gameObject.destroyed)
             {
                 return;
             }

@@ -20,7 +20,7 @@ public class MatchTests
         Assert.Equal((2, false, 1), (TournamentManager.stepCount, TournamentManager.ticket, TournamentManager.dayGameCount));
         Assert.Equal(new[] { 0, 3, 1, 2 }, CharacterManager.characterManager.characterList.Select(c => c.id));
         Assert.Equal(3, CharacterManager.characterManager.lastPlayableCharacter.id);
-        Assert.Equal("Mesh3", Find("PreviewCharacter").transform.GetChild(1).GetComponent<SkinnedMeshRenderer>().sharedMesh.name);
+        Assert.Equal("Mesh3", PreviewMesh());
         Assert.Equal((5, 3), (GameManager.gameManager.characterCount, GameManager.gameManager.rewardedMultiplierForGold));
         Assert.Equal(("x3", "Continue"), (UIManager.uiManager.MultiplierText.text, UIManager.uiManager.continueButtonText.text));
 

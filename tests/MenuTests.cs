@@ -106,7 +106,7 @@ public class MenuTests
         Assert.Equal("(0, -1200)", ui.storeMenu.GetComponent<RectTransform>().anchoredPosition.ToString());
         Assert.Equal(cameraPositions[0], Camera.main.transform.position);
         Assert.Equal(1, ui.gameLogo.color.a);
-        Assert.Equal("Mesh0", Find("PreviewCharacter").transform.GetChild(1).GetComponent<SkinnedMeshRenderer>().sharedMesh.name);
+        Assert.Equal("Mesh0", PreviewMesh());
         Assert.All(badges, b => Assert.False(b.activeSelf));
         Assert.False(ui.dancesMenu.activeSelf || ui.dancePanel.activeSelf);
 

@@ -36,7 +36,7 @@ public class ProgressTests
         PlayerPrefs.SetInt("CurrentSkin", 3);
         Launch(prefs);
         Assert.Equal(3, CharacterManager.characterManager.lastPlayableCharacter.id);
-        Assert.Equal("Mesh3", Find("PreviewCharacter").transform.GetChild(1).GetComponent<SkinnedMeshRenderer>().sharedMesh.name);
+        Assert.Equal("Mesh3", PreviewMesh());
     }
 
     [Fact]
@@ -45,11 +45,11 @@ public class ProgressTests
         Launch();
         StartMatch();
         KnockOut();
-        Do("wait 0.2", "click UIManager.ContinueButton", "wait 0.02");
+        Continue();
 
         Assert.True(CharacterManager.characterManager.characterList.Single(c => c.id == 2).unlocked);
         Assert.True(CharacterManager.characterManager.unlockNotification.activeSelf);
-        Assert.Equal("Mesh2", Find("PreviewCharacter").transform.GetChild(1).GetComponent<SkinnedMeshRenderer>().sharedMesh.name);
+        Assert.Equal("Mesh2", PreviewMesh());
         Do("wait 2.1");
         Assert.False(CharacterManager.characterManager.unlockNotification.activeSelf);
     }

@@ -52,6 +52,16 @@ static class Session
 
     public static string Text(string name) => Find(name).GetComponent<Text>()?.text ?? Find(name).GetComponent<TMP_Text>().text;
 
+    public static string PreviewMesh() => Find("PreviewCharacter").transform.GetChild(1).GetComponent<SkinnedMeshRenderer>().sharedMesh.name;
+
+    /// <summary>
+    /// Shows the end-game menu, pays with Continue and runs the reloaded scene's first frame.
+    /// </summary>
+    public static void Continue()
+    {
+        Do("wait 0.2", "click UIManager.ContinueButton", "wait 0.02");
+    }
+
     public static void StartMatch(string button = "GameManager.StartGame")
     {
         Do("type Max", "click " + button, "wait 3.5");

@@ -16,7 +16,7 @@ public class TournamentTests
             LoseTo(5);
         }
         KnockOut();
-        Do("wait 0.2", "click UIManager.ContinueButton", "wait 0.02");
+        Continue();
     }
 
     static TournamentManager Tournament => TournamentManager.tournamentManager;
@@ -57,7 +57,7 @@ public class TournamentTests
         StartMatch();
         KnockOut();
         Assert.Equal(1, TournamentManager.stepCount);
-        Do("wait 0.2", "click UIManager.ContinueButton", "wait 0.02");
+        Continue();
         for (int i = 1; i < 4; i++)
         {
             PlayTournament(true);
