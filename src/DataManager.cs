@@ -57,7 +57,10 @@ public class DataManager : MonoBehaviour
 
     public static void Load()
     {
-       
+        if (!PlayerPrefs.HasKey("CharacterData"))
+        {
+            return;
+        }
         CharacterProgressData characterProgressData = JsonUtility.FromJson<CharacterProgressData>(PlayerPrefs.GetString("CharacterData"));     
         
         List<Character> unlockedCharacterNotOrder = new List<Character>();

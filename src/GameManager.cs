@@ -198,7 +198,7 @@ public class GameManager : MonoBehaviour
             return;
         }
 
-        float divRot = 360 / characterCount;
+        float divRot = 360f / characterCount;
         float rot = divRot;
 
         List<float> rotList = new List<float>();
@@ -213,7 +213,7 @@ public class GameManager : MonoBehaviour
         characterCount--;
         int ballRunCount = 0;
 
-        rot = rotList[UnityEngine.Random.Range(0, rotList.Count - 1)];
+        rot = rotList[UnityEngine.Random.Range(0, rotList.Count)];
         rotList.Remove(rot);
 
         vec3 = Melmenix.Extension.RotateDistanceCenter(currentPlatform.transform.position, new Vector3(0, 0, characterDistance),
@@ -224,7 +224,7 @@ public class GameManager : MonoBehaviour
         for (int i = 0; i < characterCount; i++)
         {
 
-            rot = rotList[UnityEngine.Random.Range(0, rotList.Count - 1)];
+            rot = rotList[UnityEngine.Random.Range(0, rotList.Count)];
             rotList.Remove(rot);
 
             vec3 = Melmenix.Extension.RotateDistanceCenter(currentPlatform.transform.position, new Vector3(0, 0, characterDistance),
@@ -474,8 +474,8 @@ public class GameManager : MonoBehaviour
         List<Sprite> flagSpri = NameManager.nameManager.flagSprite;
         string[] nameString = NameManager.nameManager.nameString;
 
-        nameFlag.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = flagSpri[UnityEngine.Random.Range(0, flagSpri.Count - 1)];
-        obje.name = nameString[UnityEngine.Random.Range(0, nameString.Length - 1)];
+        nameFlag.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = flagSpri[UnityEngine.Random.Range(0, flagSpri.Count)];
+        obje.name = nameString[UnityEngine.Random.Range(0, nameString.Length)];
 
         nameFlag.transform.GetChild(1).GetComponent<TextMeshPro>().text = obje.name;
 

@@ -505,6 +505,7 @@ public class UIManager : MonoBehaviour
 
     public void OpenTournamentPanel()
     {
+        tournamentMainPanel.transform.DOComplete();
         tournamentMainPanel.transform.DOScale(new Vector3(1, 1, 1), .2f);
         tournamentPanel.transform.GetComponent<Image>().DOColor(new Color32(84, 77, 77, 139), .2f);
         tournamentPanel.SetActive(true);

@@ -24,6 +24,8 @@ public class ProgressTests
         string prefs = PrefsFile();
         Launch(prefs);
         CharacterManager characters = CharacterManager.characterManager;
+        Do("key B");
+        Assert.Equal(new[] { 0, 1, 2, 3 }, characters.characterList.Select(c => c.id));
         characters.characterList[3].unlocked = true;
         characters.characterList[3].rewardedCost = 1;
         Do("key A", "key B");
