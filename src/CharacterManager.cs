@@ -26,11 +26,7 @@ public class CharacterManager : MonoBehaviour
     private void Awake()
     {
         characterManager = this;
-
-        if (PlayerPrefs.HasKey("CharacterData"))
-        {
-            DataManager.Load();
-        }
+        DataManager.Load();
     }
 
     public int SetListIndexFromID(int id)
