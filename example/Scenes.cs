@@ -169,7 +169,7 @@ public static class Scenes
         GameObject tournamentPanel = ui.tournamentPanel = Hidden(Ui("TournamentPanel", canvas, typeof(Image)));
         tournamentPanel.GetComponent<Image>().color = Color.clear;
         GameObject panel = ui.tournamentMainPanel = Ui("TournamentMainPanel", tournamentPanel);
-        panel.transform.localScale = new Vector3(0, 0, 0);
+        panel.transform.localScale = Vector3.zero;
         TournamentManager tournament = new GameObject("TournamentManager", typeof(TournamentManager)).GetComponent<TournamentManager>();
         tournament.steps = new List<Transform>();
         for (int i = 0; i < 5; i++)

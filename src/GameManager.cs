@@ -247,7 +247,7 @@ public class GameManager : MonoBehaviour
     {
         yield return new WaitForSecondsRealtime(UnityEngine.Random.Range(0.1f, 1f));
         GameObject go = Instantiate(PrefabManager.prefabManager.characterAI, pos, Quaternion.identity);
-        go.transform.LookAt(new Vector3(0, 0, 0));
+        go.transform.LookAt(Vector3.zero);
 
         go.AddComponent<AIController>();
 
@@ -298,7 +298,7 @@ public class GameManager : MonoBehaviour
         characterList.Add(go.transform);
         go.GetComponent<BaseController>().DieEvent += GameManager_DieEvent;
 
-        go.transform.LookAt(new Vector3(0, 0, 0));
+        go.transform.LookAt(Vector3.zero);
         CharacterManager.characterManager.SetPlayerCharacter(go, CharacterManager.characterManager.lastPlayableCharacter);
 
 

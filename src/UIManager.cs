@@ -364,13 +364,13 @@ public class UIManager : MonoBehaviour
             // Opening moves them down, the sound button twice as far, so they stack below the
             // settings button.
             vibrationButton.GetComponent<RectTransform>().DOMoveY(vibrationButton.GetComponent<RectTransform>().position.y - space, .4f);
-            vibrationButton.GetComponent<Image>().DOColor(new Color(1, 1, 1, 1f), .3f);
-            vibrationButton.transform.GetChild(0).GetComponent<Image>().DOColor(new Color(1, 1, 1, 1), .3f);
+            vibrationButton.GetComponent<Image>().DOColor(Color.white, .3f);
+            vibrationButton.transform.GetChild(0).GetComponent<Image>().DOColor(Color.white, .3f);
             vibrationButton.GetComponent<Button>().enabled = true;
 
             soundButton.GetComponent<RectTransform>().DOMoveY(soundButton.GetComponent<RectTransform>().position.y - (2 * space), .4f);
-            soundButton.GetComponent<Image>().DOColor(new Color(1, 1, 1, 1f), .3f);
-            soundButton.transform.GetChild(0).GetComponent<Image>().DOColor(new Color(1, 1, 1, 1), .3f);
+            soundButton.GetComponent<Image>().DOColor(Color.white, .3f);
+            soundButton.transform.GetChild(0).GetComponent<Image>().DOColor(Color.white, .3f);
             soundButton.GetComponent<Button>().enabled = true;
         }
         settingsOn = !settingsOn;
@@ -383,7 +383,7 @@ public class UIManager : MonoBehaviour
     public void TurnStoreMenuOn()
     {
         _storeOn = true;
-        storeMenu.GetComponent<RectTransform>().DOAnchorPos(new Vector2(0, 0), .5f);
+        storeMenu.GetComponent<RectTransform>().DOAnchorPos(Vector2.zero, .5f);
         Camera.main.GetComponent<CameraManager>().ChangeCameraPosition(1, null);
         leftArrow.GetComponent<RectTransform>().DOAnchorPos(leftArrowStorePosition, .5f);
         rightArrow.GetComponent<RectTransform>().DOAnchorPos(rightArrowStorePosition, .5f);
@@ -506,7 +506,7 @@ public class UIManager : MonoBehaviour
     public void OpenTournamentPanel()
     {
         tournamentMainPanel.transform.DOComplete();
-        tournamentMainPanel.transform.DOScale(new Vector3(1, 1, 1), .2f);
+        tournamentMainPanel.transform.DOScale(Vector3.one, .2f);
         tournamentPanel.transform.GetComponent<Image>().DOColor(new Color32(84, 77, 77, 139), .2f);
         tournamentPanel.SetActive(true);
     }
@@ -516,7 +516,7 @@ public class UIManager : MonoBehaviour
         tournamentPanel.transform.GetComponent<Image>().DOColor(Color.clear, .2f);
         // The panel is deactivated only after the scale-down finishes, so the closing animation
         // can be seen.
-        tournamentMainPanel.transform.DOScale(new Vector3(0, 0, 0), .2f)
+        tournamentMainPanel.transform.DOScale(Vector3.zero, .2f)
             .OnComplete(() =>
             {
                 tournamentPanel.SetActive(false);

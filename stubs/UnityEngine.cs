@@ -218,7 +218,7 @@ namespace UnityEngine
     {
         public Vector3 position;
         public Quaternion rotation = Quaternion.identity;
-        public Vector3 localScale = new Vector3(1, 1, 1);
+        public Vector3 localScale = Vector3.one;
         internal List<Transform> children = new List<Transform>();
         Transform parentTransform;
 
