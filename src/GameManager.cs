@@ -281,7 +281,7 @@ public class GameManager : MonoBehaviour
                 characterList[0].GetComponent<Animator>().SetTrigger("win" + UnityEngine.Random.Range(1, 10));
             }
             characterList[0].GetComponent<BaseController>().won = true;
-            characterList[0].transform.rotation = Quaternion.Euler(new Vector3(0, 180, 0));
+            characterList[0].rotation = Quaternion.Euler(new Vector3(0, 180, 0));
             characterList[0].GetComponent<BaseController>().running = false;
             characterList[0].GetComponent<BaseController>()._speed = 0;
             Camera.main.GetComponent<CameraManager>().ChangeCameraPosition(3, characterList[0]);
@@ -439,7 +439,7 @@ public class GameManager : MonoBehaviour
         yield return new WaitForSecondsRealtime(1);
         countdownText.text = 1.ToString();
         yield return new WaitForSecondsRealtime(1);
-        countdownText.text = $"Go!";
+        countdownText.text = "Go!";
         UIManager.uiManager.EndTutorial();
         AIActive = true;
         PlayerData.StartTime();
@@ -448,9 +448,8 @@ public class GameManager : MonoBehaviour
 
         foreach (Transform t in characterList)
         {
-            Transform anim = t;
-            anim.gameObject.GetComponent<Animator>().SetBool("running", true);
-            anim.gameObject.GetComponent<BaseController>().running = true;
+            t.GetComponent<Animator>().SetBool("running", true);
+            t.GetComponent<BaseController>().running = true;
         }
 
         
@@ -464,9 +463,7 @@ public class GameManager : MonoBehaviour
     void NameAndFlagSelect(GameObject obje)
     {
 
-        GameObject nameFlag;
-       
-        nameFlag = Instantiate(PrefabManager.prefabManager.NameFlag);
+        GameObject nameFlag = Instantiate(PrefabManager.prefabManager.NameFlag);
         nameFlag.transform.position = obje.transform.position;
 
         nameFlag.GetComponent<NameFollow>().player = obje.transform;

@@ -235,7 +235,7 @@ public class TournamentManager : MonoBehaviour
                 // The price rises with each finished run. With tickedGold 50 and dayGameCount 3,
                 // the ticket costs 150 gold. After the daily reset dayGameCount is 0, so the
                 // ticket is free.
-                int watchCost = (dayGameCount) * tickedGold;
+                int watchCost = dayGameCount * tickedGold;
 
                 if (watchCost > GoldManager.goldManager.goldAmount)
                 {
@@ -251,7 +251,7 @@ public class TournamentManager : MonoBehaviour
                 claimButton.SetActive(false);
                 startButton.SetActive(false);
                 // Shows ads watched against runs finished, for example "1/3".
-                adsTickedButton.transform.GetChild(1).GetComponent<TextMeshProUGUI>().text = (watchAddCount + "/" + (dayGameCount));
+                adsTickedButton.transform.GetChild(1).GetComponent<TextMeshProUGUI>().text = watchAddCount + "/" + dayGameCount;
                 goldTickedButton.transform.GetChild(1).GetComponent<TextMeshProUGUI>().text = watchCost.ToString();
             }
             else if (ticket)

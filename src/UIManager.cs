@@ -169,13 +169,13 @@ public class UIManager : MonoBehaviour
 
     public void TurnStunImageOn()
     {
-        stunImage.gameObject.transform.parent.gameObject.SetActive(true);
+        stunImage.transform.parent.gameObject.SetActive(true);
         stunImage.fillAmount = 0;
     }
 
     public void TurnStunImageOff()
     {
-        stunImage.gameObject.transform.parent.gameObject.SetActive(false);
+        stunImage.transform.parent.gameObject.SetActive(false);
     }
     public void EndTutorial()
     {
@@ -507,13 +507,13 @@ public class UIManager : MonoBehaviour
     {
         tournamentMainPanel.transform.DOComplete();
         tournamentMainPanel.transform.DOScale(Vector3.one, .2f);
-        tournamentPanel.transform.GetComponent<Image>().DOColor(new Color32(84, 77, 77, 139), .2f);
+        tournamentPanel.GetComponent<Image>().DOColor(new Color32(84, 77, 77, 139), .2f);
         tournamentPanel.SetActive(true);
     }
 
     public void CloseTournamentPanel()
     {
-        tournamentPanel.transform.GetComponent<Image>().DOColor(Color.clear, .2f);
+        tournamentPanel.GetComponent<Image>().DOColor(Color.clear, .2f);
         // The panel is deactivated only after the scale-down finishes, so the closing animation
         // can be seen.
         tournamentMainPanel.transform.DOScale(Vector3.zero, .2f)
