@@ -460,21 +460,21 @@ public class GameManager : MonoBehaviour
 
     }
 
-    void NameAndFlagSelect(GameObject obje)
+    void NameAndFlagSelect(GameObject character)
     {
 
         GameObject nameFlag = Instantiate(PrefabManager.prefabManager.NameFlag);
-        nameFlag.transform.position = obje.transform.position;
+        nameFlag.transform.position = character.transform.position;
 
-        nameFlag.GetComponent<NameFollow>().player = obje.transform;
+        nameFlag.GetComponent<NameFollow>().player = character.transform;
 
-        List<Sprite> flagSpri = NameManager.nameManager.flagSprite;
+        List<Sprite> flagSprites = NameManager.nameManager.flagSprite;
         string[] nameString = NameManager.nameManager.nameString;
 
-        nameFlag.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = flagSpri[UnityEngine.Random.Range(0, flagSpri.Count)];
-        obje.name = nameString[UnityEngine.Random.Range(0, nameString.Length)];
+        nameFlag.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = flagSprites[UnityEngine.Random.Range(0, flagSprites.Count)];
+        character.name = nameString[UnityEngine.Random.Range(0, nameString.Length)];
 
-        nameFlag.transform.GetChild(1).GetComponent<TextMeshPro>().text = obje.name;
+        nameFlag.transform.GetChild(1).GetComponent<TextMeshPro>().text = character.name;
 
         nameFlag.transform.GetChild(0).gameObject.SetActive(isFlag);
 

@@ -235,9 +235,9 @@ public class TournamentManager : MonoBehaviour
                 // The price rises with each finished run. With tickedGold 50 and dayGameCount 3,
                 // the ticket costs 150 gold. After the daily reset dayGameCount is 0, so the
                 // ticket is free.
-                int watchCost = dayGameCount * tickedGold;
+                int ticketCost = dayGameCount * tickedGold;
 
-                if (watchCost > GoldManager.goldManager.goldAmount)
+                if (ticketCost > GoldManager.goldManager.goldAmount)
                 {
                     goldTickedButton.GetComponent<Button>().interactable = false;
                 }
@@ -252,7 +252,7 @@ public class TournamentManager : MonoBehaviour
                 startButton.SetActive(false);
                 // Shows ads watched against runs finished, for example "1/3".
                 adsTickedButton.transform.GetChild(1).GetComponent<TextMeshProUGUI>().text = watchAddCount + "/" + dayGameCount;
-                goldTickedButton.transform.GetChild(1).GetComponent<TextMeshProUGUI>().text = watchCost.ToString();
+                goldTickedButton.transform.GetChild(1).GetComponent<TextMeshProUGUI>().text = ticketCost.ToString();
             }
             else if (ticket)
             {
@@ -323,7 +323,7 @@ public class TournamentManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Subtracts gold with a negative EarnGold call. The amount must match watchCost shown in
+    /// Subtracts gold with a negative EarnGold call. The amount must match ticketCost shown in
     /// EditTournament, which is where the button is made non-interactable when gold is short.
     /// </summary>
     public void BuyTicketGold()

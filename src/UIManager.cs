@@ -236,18 +236,18 @@ public class UIManager : MonoBehaviour
     /// </summary>
     public void ScoreBoard(List<Text> scoreNameList, List<string> scoreBoard, List<Text> scoreList, List<int> killScore)
     {
-        int count = -1;
+        int playerIndex = -1;
         for (int i = 0; i < scoreBoard.Count; i++)
         {
-            var score = scoreBoard[i];
-            if (GameManager.gameManager.playerNameInputField.text == score)
+            var scoreName = scoreBoard[i];
+            if (GameManager.gameManager.playerNameInputField.text == scoreName)
             {
                 scoreNameList[i].transform.parent.GetChild(3).gameObject.SetActive(true);
                 scoreNameList[i].transform.parent.GetComponent<Image>().color = new Color32(102, 102, 153, 193);
-                count = i;
+                playerIndex = i;
                 SetPlaceRibbon(4 - i);
             }
-            scoreNameList[i].text = score;
+            scoreNameList[i].text = scoreName;
         }
 
         for (int i = 0; i < killScore.Count; i++)
@@ -255,7 +255,7 @@ public class UIManager : MonoBehaviour
             // Score is kills × 3 plus the row index plus 1. Two kills at index 4 give 11. Only the
             // player's own row adds that score to their level.
             scoreList[i].text = (killScore[i] * 3 + i + 1).ToString();
-            if (i == count)
+            if (i == playerIndex)
             {
                 LevelManager.levelManager.IncreaseLevel(killScore[i] * 3 + i + 1);
             }
@@ -263,22 +263,23 @@ public class UIManager : MonoBehaviour
     }
 
     /// <summary>
-    /// count is the 1-based final rank, so count 1 reads placeColors[0]. The base value is kills ×
-    /// 3 + 6 - rank. Two kills at rank 3 give 9, which is multiplied by 3 and by the gold factor.
+    /// playerRank is the 1-based final rank, so rank 1 reads placeColors[0]. The score is
+    /// kills × 3 + 6 - rank. Two kills at rank 3 give 9, which is multiplied by 3 and by the gold
+    /// factor.
     /// </summary>
-    public void PlayerDeadScoreBoard(string playerName, int count, string killer, int kill)
+    public void PlayerDeadScoreBoard(string playerName, int playerRank, string killer, int kill)
     {
         loser.SetActive(true);
         nickName.text = playerName;
         killCount.text = kill.ToString();
         killName.text = killer;
-        rank.text = "#" + count.ToString();
-        killName.color = placeColors[count - 1];
-        rank.color = placeColors[count - 1];
+        rank.text = "#" + playerRank.ToString();
+        killName.color = placeColors[playerRank - 1];
+        rank.color = placeColors[playerRank - 1];
 
-        int a = kill * 3 + 6 - count;
-        GameManager.lastEarnGold = (int)(a * 3 * GameManager.gameManager.endGameGoldFactor);
-        LevelManager.levelManager.GainExp((int)(a * GameManager.gameManager.endGameXpFactor));
+        int score = kill * 3 + 6 - playerRank;
+        GameManager.lastEarnGold = (int)(score * 3 * GameManager.gameManager.endGameGoldFactor);
+        LevelManager.levelManager.GainExp((int)(score * GameManager.gameManager.endGameXpFactor));
         goldText.text = "+" + GameManager.lastEarnGold;
 
         // In a tournament, a loss marks the run as failed. The rematch offer then shows on the
@@ -297,9 +298,9 @@ public class UIManager : MonoBehaviour
         rank.text = "#1";
         rank.color = placeColors[0];
         // A win counts as rank 0 in the loss formula, so two kills give 12.
-        int a = kill * 3 + 6;
-        GameManager.lastEarnGold = (int)(a * 3 * GameManager.gameManager.endGameGoldFactor);
-        LevelManager.levelManager.GainExp((int)(a * GameManager.gameManager.endGameXpFactor));
+        int score = kill * 3 + 6;
+        GameManager.lastEarnGold = (int)(score * 3 * GameManager.gameManager.endGameGoldFactor);
+        LevelManager.levelManager.GainExp((int)(score * GameManager.gameManager.endGameXpFactor));
         goldText.text = "+" + GameManager.lastEarnGold;
 
         if (GameManager.tournament)
