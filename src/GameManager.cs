@@ -219,7 +219,7 @@ public class GameManager : MonoBehaviour
         vec3 = Melmenix.Extension.RotateDistanceCenter(currentPlatform.transform.position, new Vector3(0, 0, characterDistance),
             new Vector3(0, rot, 0));
 
-        StartCoroutine(PlayerCharacterCraete(vec3));
+        StartCoroutine(PlayerCharacterCreate(vec3));
 
         for (int i = 0; i < characterCount; i++)
         {
@@ -233,17 +233,17 @@ public class GameManager : MonoBehaviour
 
             if (UnityEngine.Random.Range(0, 2) == 0 && ballRunCount < firstMaxBallRun || ballRunCount == 0 && i == (characterCount - 1))
             {
-                StartCoroutine(AICharacterCraete(vec3, true));
+                StartCoroutine(AICharacterCreate(vec3, true));
                 ballRunCount++;
             }
             else
             {
-                StartCoroutine(AICharacterCraete(vec3));
+                StartCoroutine(AICharacterCreate(vec3));
             }
         }
     }
 
-    public IEnumerator AICharacterCraete(Vector3 pos, bool ballRun = false)
+    public IEnumerator AICharacterCreate(Vector3 pos, bool ballRun = false)
     {
         yield return new WaitForSecondsRealtime(UnityEngine.Random.Range(0.1f, 1f));
         GameObject go = Instantiate(PrefabManager.prefabManager.characterAI, pos, Quaternion.identity);
@@ -291,7 +291,7 @@ public class GameManager : MonoBehaviour
 
     }
 
-    public IEnumerator PlayerCharacterCraete(Vector3 pos)
+    public IEnumerator PlayerCharacterCreate(Vector3 pos)
     {
         yield return new WaitForSecondsRealtime(UnityEngine.Random.Range(0.1f, 0.4f));
         GameObject go = Instantiate(PrefabManager.prefabManager.characterPlayer, pos, Quaternion.identity);
